@@ -589,18 +589,22 @@ public class Arena : MonoBehaviour {
         //Create the type
         move.Type = GetType(move.start);
 
-        //Swap the position of gems involved in the move to assess the outcome of the move
+        //Swap the gems involved in the move in the array to assess the outcome of the move
         GemType referenceType = move.Type;
-        SwapGems(move.start, move.end);
+        Gem startGem = gems[move.start.x, move.start.y];
+        gems[move.start.x, move.start.y] = gems[move.end.x, move.end.y];
+        gems[move.end.x, move.end.y] = startGem;
 
         //Check scoring for the start and end of the move if the Move would be executed
-        int startScore = CountScore(move.end, referenceType);
+        int startScore = CountScore(move.start, GetType(move.start));
         int endScore = CountScore(move.end, referenceType);
 
         //Undo the move to restore the gems back to their original positions
-        SwapGems(move.start, move.end);
+        gems[move.end.x, move.end.y] = gems[move.start.x, move.start.y];
+        gems[move.start.x, move.start.y] = startGem;
 
-        return (startScore + endScore);
+        move.value = startScore + endScore;
+        return move.value;
     }
 
 
@@ -610,6 +614,7 @@ public class Arena : MonoBehaviour {
         // Counts each three-in-a-line pattern through rootLocation. E.g. two matching gems on the
         // left plus one on the right scores 2: left-left and left-right.
         int result=0;
+        if (refType == GemType.None) { return result; }
 
         GemType leftType =GetType(rootLocation.x-1, rootLocation.y);
         GemType leftType2=GetType(rootLocation.x - 2, rootLocation.y);

@@ -17,7 +17,7 @@ public class CurrentMatch
         resultHistory = new List<float>();
     }
 
-    public MatchParameters parameters { get; private set; }
+    [JsonProperty] public MatchParameters parameters { get; private set; }
 
     public static CurrentMatch Create(User user, bool isOnline)
     {

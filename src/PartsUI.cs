@@ -44,7 +44,7 @@ public class PartsUI : MonoBehaviour
 		}
 		
         var user = Race.instance.localPlayer;
-        if (user != null && user.state != UserState.None)
+        if (user != null && user.state != PlayerState.None)
         {
             outOfFuelIndicator.SetActive(user.OutOfFuel);
             UpdateMask();

@@ -1,0 +1,1 @@
+public enum ArenaState { Setup, TurnStart, Spawning, Moving, Matching, ShowMatches, CleanUp, ApplyMatches, TurnEnd, Ready, Finished }

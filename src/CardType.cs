@@ -1,0 +1,1 @@
+public enum CardType { Part, Money }

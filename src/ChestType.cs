@@ -1,0 +1,1 @@
+public enum ChestType { Normal, Free, Huge }

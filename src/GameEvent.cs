@@ -1,0 +1,1 @@
+public enum GameEvent { RefreshUi, StartGame, MovedAGem, ChallengeCompleted }

@@ -1,0 +1,1 @@
+public enum PartType { Engine, Tires, Turbo, Suspension }

@@ -1,0 +1,1 @@
+public enum PlayerState { None, ReadyForNewTurn, TakingTurn, TurnCompleted, Finished }

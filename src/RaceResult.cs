@@ -1,0 +1,1 @@
+public enum RaceResult { Won, Lost, OutOfFuel, Quit }
