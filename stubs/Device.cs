@@ -92,10 +92,12 @@ namespace UnityEngine
     {
         /// <summary>
         /// Plays typed commands, one a line, until the input ends; then the application quits.
-        /// Every command but wait and screen is followed by one frame.
+        /// The first frame runs before the first command; every command but wait and screen is
+        /// followed by one frame.
         /// </summary>
         public static void Run(TextReader input)
         {
+            Frame();
             string line;
             while ((line = input.ReadLine()) != null)
             {
@@ -169,7 +171,7 @@ namespace UnityEngine
             {
                 switch (c)
                 {
-                    case TextMeshProUGUI label: text.Append(" text=\"").Append(label.text).Append('"'); break;
+                    case TextMeshProUGUI label: text.Append(" text=\"").Append(label.text.Replace("\n", "\\n")).Append('"'); break;
                     case TMP_InputField field: text.Append(" input=\"").Append(field.text).Append('"'); break;
                     case Image image:
                         text.Append(" image=").Append(image.sprite == null ? "none" : image.sprite.name);
