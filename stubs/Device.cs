@@ -111,27 +111,49 @@ namespace UnityEngine
         public static void Execute(string line)
         {
             string[] word = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            Action act;
             try
             {
                 switch (word[0])
                 {
                     case "wait": Wait(Number(word[1])); return;
                     case "screen": Console.Write(Listing()); return;
-                    case "press": Device.mouse = new Vector3(Number(word[1]), Number(word[2])); Device.held = Device.down = true; break;
-                    case "move": Device.mouse = new Vector3(Number(word[1]), Number(word[2])); break;
-                    case "release": Device.held = false; Device.up = true; break;
+                    case "press":
+                        Vector3 pressed = new Vector3(Number(word[1]), Number(word[2]));
+                        act = () => { Device.mouse = pressed; Device.held = Device.down = true; };
+                        break;
+                    case "move":
+                        Vector3 moved = new Vector3(Number(word[1]), Number(word[2]));
+                        act = () => Device.mouse = moved;
+                        break;
+                    case "release": act = () => { Device.held = false; Device.up = true; }; break;
                     case "touch":
                         string[] at = word[2].Split(' ');
-                        Device.Touch((int)Number(word[1]), new Vector2(Number(at[0]), Number(at[1])));
+                        int finger = (int)Number(word[1]);
+                        Vector2 touched = new Vector2(Number(at[0]), Number(at[1]));
+                        act = () => Device.Touch(finger, touched);
                         break;
-                    case "lift": Device.Lift((int)Number(word[1])); break;
+                    case "lift":
+                        int lifted = (int)Number(word[1]);
+                        act = () => Device.Lift(lifted);
+                        break;
                     case "click":
                         Button button = Named<Button>(word[1], word.Length > 2 ? (int)Number(word[2]) : 1);
-                        if (button.interactable) { button.onClick.Invoke(); }
-                        else { Console.WriteLine(word[1] + " is not interactable"); }
+                        act = () =>
+                        {
+                            if (button.interactable) { button.onClick.Invoke(); }
+                            else { Console.WriteLine(word[1] + " is not interactable"); }
+                        };
                         break;
-                    case "type": Named<TMP_InputField>(word[1], 1).text = word.Length > 2 ? word[2] : string.Empty; break;
-                    case "slide": Named<Slider>(word[1], 1).value = Number(word[2]); break;
+                    case "type":
+                        TMP_InputField field = Named<TMP_InputField>(word[1], 1);
+                        act = () => field.text = word.Length > 2 ? word[2] : string.Empty;
+                        break;
+                    case "slide":
+                        Slider slider = Named<Slider>(word[1], 1);
+                        float value = Number(word[2]);
+                        act = () => slider.value = value;
+                        break;
                     default: Console.WriteLine("unknown command: " + word[0]); return;
                 }
             }
@@ -140,6 +162,7 @@ namespace UnityEngine
                 Console.WriteLine("cannot do that: " + line.Trim() + " (" + e.Message + ")");
                 return;
             }
+            try { act(); }
             catch (Exception e) { Report(e); }
             Frame();
         }

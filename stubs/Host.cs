@@ -48,7 +48,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         private static string pendingScene;
         private static bool loading;
 
@@ -156,13 +156,13 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int arguments)
         {
-            if (messages.TryGetValue((type, name), out MethodInfo found)) { return found; }
+            if (messages.TryGetValue((type, name, arguments), out MethodInfo found)) { return found; }
             for (Type t = type; found == null && t != null && t != typeof(Component); t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == arguments);
             }
-            messages[(type, name)] = found;
+            messages[(type, name, arguments)] = found;
             return found;
         }
 

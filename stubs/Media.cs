@@ -28,14 +28,14 @@ namespace UnityEngine
         public float pitch = 1f;
         private float level = 1f;
         [NonSerialized] private bool playing;
-        [NonSerialized] internal AudioClip lastOneShot;
 
         public float volume { get { return level; } set { level = Mathf.Clamp(value, 0, 1); } }
         public bool isPlaying { get { return playing && enabled; } }
 
         public void Play() { playing = clip != null; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { lastOneShot = oneShot; }
+        /// <summary>Nothing is heard: a one-shot leaves no state behind.</summary>
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
     }
 
     public class SpriteRenderer : Behaviour
@@ -48,11 +48,11 @@ namespace UnityEngine
     {
         public Color startColor = Color.white;
         public float duration = 1f;
-        [NonSerialized] internal bool playing;
 
         public MainModule main { get { return new MainModule(this); } }
 
-        public void Play(bool withChildren = true) { playing = true; }
+        /// <summary>Nothing is drawn: the start colour shows in the screen listing.</summary>
+        public void Play(bool withChildren = true) { }
 
         public struct MainModule
         {
