@@ -21,9 +21,7 @@ public class BoardTests
     public void ARowMatchClearsAndTheBoardRefills()
     {
         World.Race();
-        World.Pattern();
-        Arena.Instance.InsertGem(new Location(1, 0), GemType.red);
-        Arena.Instance.InsertGem(new Location(2, 1), GemType.red);
+        World.RedsOneSwapAway();
         World.Do("wait 0.1");
         World.Drag(2, 1, 2, 0, 0);
         Assert.True(World.Until(() => World.Screen().Contains("Nice!")));
@@ -81,9 +79,7 @@ public class BoardTests
     public void FindMatch3MovesReturnsExactlyTheSwapsThatLineUpThree()
     {
         World.Race();
-        World.Pattern();
-        Arena.Instance.InsertGem(new Location(1, 0), GemType.red);
-        Arena.Instance.InsertGem(new Location(2, 1), GemType.red);
+        World.RedsOneSwapAway();
         Arena.Instance.InsertGem(new Location(6, 4), GemType.Fuel);
         World.Do("wait 0.1");
         var board = World.Board();

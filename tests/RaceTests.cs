@@ -15,9 +15,7 @@ public class RaceTests
     {
         World.Race();
         Local.user.currentCar = Car.New(Local.user.id);
-        World.Pattern();
-        Arena.Instance.InsertGem(new Location(1, 0), GemType.red);
-        Arena.Instance.InsertGem(new Location(2, 1), GemType.red);
+        World.RedsOneSwapAway();
         World.Do("wait 0.1");
         World.Drag(2, 1, 2, 0, 0);
     }

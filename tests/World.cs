@@ -73,6 +73,14 @@ public static class World
         }
     }
 
+    /// <summary>The pattern with reds at (0, 0), (1, 0) and (2, 1): swapping (2, 1) down lines up three.</summary>
+    public static void RedsOneSwapAway()
+    {
+        Pattern();
+        Arena.Instance.InsertGem(new Location(1, 0), GemType.red);
+        Arena.Instance.InsertGem(new Location(2, 1), GemType.red);
+    }
+
     /// <summary>Drags the gem in one slot to another, one typed command a step.</summary>
     public static void Drag(int fromX, int fromY, int toX, int toY, float wait = 3)
     {
