@@ -696,7 +696,7 @@ public class Arena : MonoBehaviour {
     public Location WorldToSlotLocation(Vector3 worldPos)
     {
         // Out-of-range positions are clamped onto the edge slots.
-        Location location = new Location(worldPos + gameObject.transform.position);
+        Location location = new Location(worldPos - gameObject.transform.position);
         location.x = Mathf.Clamp(location.x, 0, arenaSizeX-1);
         location.y = Mathf.Clamp(location.y, 0, arenaSizeY-1);
         return location;

@@ -142,6 +142,8 @@ public class EngineAudio : MonoBehaviour
 
     IEnumerator ApplyDirtyVolume(float playTime)
     {
+        // Waits a frame first, so the caller has stored the handle before this clears it.
+        yield return null;
         float timer = 0f;
         float freq = 0.03f;
         // Stutters between 0.2 and full volume every 0.03 s, and stops early once rpm drops to 0.6

@@ -360,6 +360,11 @@ public class GameInput : MonoBehaviour
             if (Input.touches.Length == 2)
             {
                 gesture.drag = false;
+                // The first ratio of a pinch is taken against the distance where it began.
+                if (Input.touches[0].phase == TouchPhase.Began || Input.touches[1].phase == TouchPhase.Began)
+                {
+                    tempResizeDelta = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                }
                 if (Input.touches[0].phase == TouchPhase.Moved || Input.touches[1].phase == TouchPhase.Moved)
                 {
                     hasMoved = true;

@@ -33,6 +33,18 @@ public class BoardTests
     }
 
     [Fact]
+    public void ADragOnABoardAwayFromTheOriginSwapsTheGemsUnderTheFinger()
+    {
+        World.Race();
+        Arena.Instance.transform.position = new Vector3(1, 0, 0);
+        World.RedsOneSwapAway();
+        World.Do("wait 0.1");
+        // One slot to the right, slot (2, 1) shows at pixel (400, 200).
+        World.Do("press 400 200", "move 400 100", "wait 0.3", "release");
+        Assert.True(World.Until(() => World.Screen().Contains("Nice!")));
+    }
+
+    [Fact]
     public void AColumnMatchClearsAndTheGemsAboveFall()
     {
         World.Race();
@@ -83,7 +95,8 @@ public class BoardTests
         Arena.Instance.InsertGem(new Location(6, 4), GemType.Fuel);
         World.Do("wait 0.1");
         var board = World.Board();
-        var found = new HashSet<(int, int, int, int)>(Arena.Instance.FindMatch3Moves().Select(m => Key(m.start.x, m.start.y, m.end.x, m.end.y)));
+        // Each pair is tried from both ends, and either end may line up: both moves are listed.
+        var found = new HashSet<(int, int, int, int)>(Arena.Instance.FindMatch3Moves().Select(m => (m.start.x, m.start.y, m.end.x, m.end.y)));
         var expected = new HashSet<(int, int, int, int)>();
         foreach (var slot in board.Keys)
         {
@@ -91,16 +104,15 @@ public class BoardTests
             {
                 if (!board.ContainsKey(other)) { continue; }
                 var swapped = new Dictionary<(int, int), string>(board) { [slot] = board[other], [other] = board[slot] };
-                if (Lines(swapped).Any()) { expected.Add(Key(slot.Item1, slot.Item2, other.Item1, other.Item2)); }
+                if (Lines(swapped).Any())
+                {
+                    expected.Add((slot.Item1, slot.Item2, other.Item1, other.Item2));
+                    expected.Add((other.Item1, other.Item2, slot.Item1, slot.Item2));
+                }
             }
         }
-        Assert.Contains(Key(2, 0, 2, 1), expected);
+        Assert.Contains((2, 0, 2, 1), expected);
         Assert.Equal(expected, found);
-    }
-
-    private static (int, int, int, int) Key(int x1, int y1, int x2, int y2)
-    {
-        return x1 < x2 || (x1 == x2 && y1 < y2) ? (x1, y1, x2, y2) : (x2, y2, x1, y1);
     }
 
     /// <summary>The slots in a line of three or more of one colour.</summary>
@@ -151,6 +163,8 @@ public class BoardTests
         Assert.True(Record(true, "touch 0 100 1100", "touch 0 400 1100", "lift 0").swipe);
         Assert.True(Record(true, "touch 0 100 1100", "wait 0.4", "lift 0").longTap);
         Gesture resize = Record(true, "touch 0 100 1100", "touch 1 300 1100", "touch 1 350 1100", "touch 1 400 1100", "lift 0", "lift 1");
+        // The first ratio is against the distance where the pinch began (200 px), the next against 250.
+        Assert.Contains("Resize change magnitude is 1.25", World.Log.ToString());
         Assert.Equal(300f / 250f, resize.resizeDelta, 3);
     }
 }
