@@ -35,7 +35,7 @@ public class CameraBehaviour : MonoBehaviour
     {
         // Each completed challenge adds 5 units forward. Targets add up if several come during one
         // move.
-        moveTarget += Vector3.forward * 5;
+        moveTarget += Vector3.forward * TerrainGenerator.STRETCH_LENGTH;
         // Only one coroutine runs; a running one picks up the new target.
         if (moveRoutine == null) { moveRoutine = StartCoroutine(Move()); }
     }

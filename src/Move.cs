@@ -35,10 +35,10 @@ public class Move
 
         // Out-of-range cells are clamped onto the board and not rejected; the Location objects
         // passed in are changed in place.
-        this.start.x = Mathf.Clamp(this.start.x, 0, 6);
-        this.start.y = Mathf.Clamp(this.start.y, 0, 4);
-        this.end.x = Mathf.Clamp(this.end.x, 0, 6);
-        this.end.y = Mathf.Clamp(this.end.y, 0, 4);
+        this.start.x = Mathf.Clamp(this.start.x, 0, Arena.arenaSizeX - 1);
+        this.start.y = Mathf.Clamp(this.start.y, 0, Arena.arenaSizeY - 1);
+        this.end.x = Mathf.Clamp(this.end.x, 0, Arena.arenaSizeX - 1);
+        this.end.y = Mathf.Clamp(this.end.y, 0, Arena.arenaSizeY - 1);
     }
 
     public void Execute()
@@ -57,15 +57,15 @@ public class Move
     public static Move Random(Arena arena)
     {
         Move move = new Move(arena);
-        move.start.x = UnityEngine.Random.Range(0, 7);
-        move.start.y = UnityEngine.Random.Range(0, 5);
+        move.start.x = UnityEngine.Random.Range(0, Arena.arenaSizeX);
+        move.start.y = UnityEngine.Random.Range(0, Arena.arenaSizeY);
         List<Direction> options = new List<Direction>();
         // Only directions that stay on the board are offered, so the end cell is always in range;
         // a corner cell has two choices.
         if (move.start.x > 0) { options.Add(Direction.Left); }
-        if (move.start.x < 6) { options.Add(Direction.Right); }
+        if (move.start.x < Arena.arenaSizeX - 1) { options.Add(Direction.Right); }
         if (move.start.y > 0) { options.Add(Direction.Down); }
-        if (move.start.y < 4) { options.Add(Direction.Up); }
+        if (move.start.y < Arena.arenaSizeY - 1) { options.Add(Direction.Up); }
         Direction dir = options[UnityEngine.Random.Range(0, options.Count)];
         if (dir == Direction.Up)
         {
