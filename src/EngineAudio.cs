@@ -99,20 +99,20 @@ public class EngineAudio : MonoBehaviour
     {   
         // rpmMax is 1, so revs is the rpm fraction, and rev-up stops near 1 (revs 0.5 gives engine
         // pitch 1.75).
-        float revs = (float)rpmCurrent / (rpmMax);
+        float revs = rpmCurrent / rpmMax;
         // Gear 6 at full revs gives 6*40/240 = 1.0, so wind volume is at its loudest only in top
         // gear.
-        float gearedRevs = (float)gearCurrent * revs * 40f / 240f;
+        float gearedRevs = gearCurrent * revs * 40f / 240f;
 
-        engineAudioSource.volume = (0.5f + (float)revs / 2f) * volume * dirtVolume;
-        engineAudioSource.pitch = 0.5f + (float)revs * 2.5f;
+        engineAudioSource.volume = (0.5f + revs / 2f) * volume * dirtVolume;
+        engineAudioSource.pitch = 0.5f + revs * 2.5f;
 
         windAudioSource.volume = gearedRevs * 0.75f * volume;
 
         turboAudioSource.pitch = revs * 3f;
         turboAudioSource.volume = revs * 1.5f * volume;
 
-        gearAudioSource.pitch = (1f);
+        gearAudioSource.pitch = 1f;
         // Negative below half revs; AudioSource clamps volume to 0, so the gear whine and rumble
         // are only heard above revs 0.5.
         gearAudioSource.volume = (revs - 0.5f) * 1.2f * volume;
@@ -231,7 +231,7 @@ public class EngineAudio : MonoBehaviour
             {
                 // The climb gets smaller in higher gears and is zero in gear 6, so throttle then
                 // leaves rpm where it is.
-                rpmCurrent += 0.2f * (((float)gearMax - (float)gearCurrent) / gearMax) * Time.deltaTime;
+                rpmCurrent += 0.2f * ((float)(gearMax - gearCurrent) / gearMax) * Time.deltaTime;
                 if (rpmCurrent >= rpmMax - 0.1f)
                 {
                     if (gearCurrent < gearMax)

@@ -137,7 +137,7 @@ public class MatchParameters
         List<GemType> affinityStack = new List<GemType>();
 
         // E.g. length 6 at 0.5 gives 3 slots of the road colour; the rest are random colours.
-        int mainAffinityChance = Mathf.RoundToInt((float)length * mainAffinityPercentage);
+        int mainAffinityChance = Mathf.RoundToInt(length * mainAffinityPercentage);
 
         for (int i = 0; i < mainAffinityChance; i++)
         {
@@ -204,7 +204,7 @@ public class MatchParameters
         // Clamped to 0..trackLength, so position stays within 0 to 1.
         index = Mathf.Clamp(index, 0, trackLength);
 
-        float position = (float) index / (float) trackLength;
+        float position = (float) index / trackLength;
 
         float oscillationA = Mathf.Cos(position / 0.0318f) * 0.05f;
         float oscillationB = Mathf.Sin(position / 0.127f) * 0.18f;

@@ -12,7 +12,7 @@ public class Part
     public int amountCollected;
     public int level;
 
-    public float Multiplier{get{return (1f + (float)(level) * 0.1f * (1f + 0.1f*(int)rarity + (int)rarity*0.1f));}}
+    public float Multiplier{get{return (1f + level * 0.1f * (1f + 0.1f*(int)rarity + (int)rarity*0.1f));}}
     public int neededComponents{get{return Mathf.RoundToInt(Mathf.Pow(level,1.05f)*10.0f * (1f+(0.1f * (int)rarity)));}}
     public int neededMoney{get{return Mathf.RoundToInt(Mathf.Pow(level,1.05f)*100.0f * (1 + (0.1f * (int)rarity)));}}
 

@@ -53,7 +53,7 @@ public class PartCollectionView : MonoBehaviour
             
             partCards.Add(card);
         }
-        float extraSpace = ((float)parts.Count / 4f)*220f;
+        float extraSpace = (parts.Count / 4f)*220f;
         CollectionMenu.Instance.ResizeScrollMenu(extraSpace);
         ResizeMenu(extraSpace);
     }
