@@ -48,9 +48,9 @@ public class Floater : MonoBehaviour {
 		// The t value goes past 1 on the last frame, and Lerp clamps it, so the label stops on
 		// EndPos.
 		Vector3 pos = Vector3.Lerp(startPos, EndPos, lifeCurrent/lifeMax);
-		base.gameObject.GetComponent<RectTransform>().position = pos;
+		gameObject.GetComponent<RectTransform>().position = pos;
 		if (lifeCurrent >= lifeMax) {
-			Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 	/// <summary>
