@@ -73,15 +73,11 @@ public class Arena : MonoBehaviour {
     /// </summary>
     public bool GemsInPosition {
         get {
-            Gem gem;
-            Gem[,] gemArray = gems;
-            int gemArraySizeX = gemArray.GetLength(0);
-            int gemArraySizeY = gemArray.GetLength(1);
-            for(int x=0; x< gemArraySizeX; x++)
+            for(int x=0; x< gems.GetLength(0); x++)
             {
-                for (int y = 0; y < gemArraySizeY; y++) 
+                for (int y = 0; y < gems.GetLength(1); y++) 
                 {
-                    gem = gemArray[x,y];
+                    Gem gem = gems[x,y];
                     if (gem != null)
                     {
                         if (!gem.InPlace) { return false; }

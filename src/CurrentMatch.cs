@@ -21,8 +21,7 @@ public class CurrentMatch
 
     public static CurrentMatch Create(User user, bool isOnline)
     {
-        CurrentMatch newMatch = new CurrentMatch {parameters = MatchParameters.Create(user, isOnline)};
-        return newMatch;
+        return new CurrentMatch {parameters = MatchParameters.Create(user, isOnline)};
     }
 
     public void Finish(MatchResult newResult, Game game)

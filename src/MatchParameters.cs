@@ -73,15 +73,14 @@ public class MatchParameters
 
     public string ToJson()
     {
-        string json = JsonConvert.SerializeObject(this);
-        return json;
+        return JsonConvert.SerializeObject(this);
     }
 
     public static MatchParameters FromJson(string json)
     {
         // Errors are logged and marked handled, so bad fields are skipped and a partly filled
         // object can come back.
-        MatchParameters parameters = JsonConvert.DeserializeObject<MatchParameters>(json, new JsonSerializerSettings
+        return JsonConvert.DeserializeObject<MatchParameters>(json, new JsonSerializerSettings
         {
             Error = delegate(object sender, ErrorEventArgs args)
             {
@@ -89,7 +88,6 @@ public class MatchParameters
                 args.ErrorContext.Handled = true;
             },
         });
-        return parameters;
     }
 
     public static MatchParameters Create(User user, bool isOnline)
@@ -102,14 +100,12 @@ public class MatchParameters
         // 35.
         int difficulty = Mathf.RoundToInt((5 + user.rank * 0.2f) * Random.Range(0.75f, 1.3333334f) * length);
         
-        MatchParameters p = GenerateAll(isOnline, 3, difficulty, 0, length, color, affinityPercentage);
-        return p;
+        return GenerateAll(isOnline, 3, difficulty, 0, length, color, affinityPercentage);
     }
     
     public static MatchParameters Test(bool isOnline)
     {
-        MatchParameters p = GenerateAll(isOnline, 4, 15, 0, 3, GemType.yellow, 0.5f);
-        return p;
+        return GenerateAll(isOnline, 4, 15, 0, 3, GemType.yellow, 0.5f);
     }
 
     static MatchParameters GenerateAll(bool isOnline, int playerCount, int difficulty, int hazardLevel, int length, 

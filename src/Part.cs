@@ -111,8 +111,7 @@ public class Part
     public static int Types
     {
         get{
-            System.Array values = System.Enum.GetValues(typeof(PartType));
-            return values.Length;
+            return System.Enum.GetValues(typeof(PartType)).Length;
         }
     }
 }

@@ -60,8 +60,7 @@ public class PartCollectionView : MonoBehaviour
 
     private GameObject CreatePartView()
     {
-        GameObject newPartCard = Instantiate(partCardPrefab,Vector3.zero,Quaternion.identity,partContainer.transform);
-        return newPartCard;
+        return Instantiate(partCardPrefab,Vector3.zero,Quaternion.identity,partContainer.transform);
     }
 
     private void DestroyOldCards()

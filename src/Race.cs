@@ -143,9 +143,7 @@ public class Race : PunBehaviour
     [PunRPC]
     public void CreateMatch(string parametersJson)
     {
-        MatchParameters newMatchParameters = MatchParameters.FromJson(parametersJson);
-
-        matchParameters = newMatchParameters;
+        matchParameters = MatchParameters.FromJson(parametersJson);
         track = Track.New(matchParameters);
         TerrainGenerator.instance.Draw(track);
         CreatePlayer(localUser);

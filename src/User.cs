@@ -28,8 +28,7 @@ public class User
     }
 
     public TimeSpan ElapsedTime{get{
-        DateTime currentTime = System.DateTime.UtcNow;
-        return currentTime - gameStartDate;
+        return System.DateTime.UtcNow - gameStartDate;
     }}
 
     public static User Instance{get{
@@ -52,13 +51,12 @@ public class User
 
     public string ToJson()
     {
-        string json = JsonConvert.SerializeObject(this);
-        return json;
+        return JsonConvert.SerializeObject(this);
     }
 
     public static User FromJson(string json)
     {
-        User user = JsonConvert.DeserializeObject<User>(json, new JsonSerializerSettings
+        return JsonConvert.DeserializeObject<User>(json, new JsonSerializerSettings
         {
             Error = delegate (System.Object sender, Newtonsoft.Json.Serialization.ErrorEventArgs args)
             {
@@ -67,7 +65,6 @@ public class User
                 return;
             }
         });
-        return user;
     }
 
     public static string RandomName()
